@@ -11,17 +11,20 @@ namespace Keyword_Feast
         public static object ProxyLocker = new object();
 
         /// <summary>
-        /// Not locked by ProxyLocker, so it can race with the reordering in
+        /// Locked by ProxyLocker, so it cannot race with the reordering in
         /// GrabWhichProxyWeShouldUseForGoogle.
         /// </summary>
         public static void RemoveProxyFromPool(Proxy proxyToUse)
         {
-            ListOfProxies.Remove(proxyToUse);
+            lock (ProxyLocker)
+            {
+                ListOfProxies.Remove(proxyToUse);
+            }
         }
 
         /// <summary>
-        /// Appends to the existing list without clearing it, so loading twice duplicates entries.
-        /// Returns false if the text has no line break at all, which also rejects a single proxy.
+        /// Replaces the existing list, so loading twice keeps one entry per proxy. Text with no
+        /// line break at all is a single proxy.
         /// </summary>
         public static bool LoadInProxies()
         {
@@ -46,10 +49,10 @@ namespace Keyword_Feast
             }
             else
             {
-                return false;
+                proxyCollections = new string[] { Properties.Settings.Default.Proxies };
             }
 
-            
+            ListOfProxies.Clear();
             // Accepted formats are "ip:port" and "ip:port:user:password". Any other field count
             // throws out of this method, leaving the lines before it already added.
             foreach (var proxy in proxyCollections)
