@@ -21,6 +21,7 @@ namespace Keyword_Feast
         private void Window_Closed(object sender, EventArgs e)
         {
             Application.Current.MainWindow.Show();
+            MainWindow.LoadedMainWindow = true;
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)

@@ -183,6 +183,8 @@ namespace Keyword_Feast
                 seedListWithPrepends.AddRange(prependPermutationsOfParentKeywords);
                 SharedData.SeedKeywordsWithAnyPrepends = seedListWithPrepends.ToList();
             }
+            // The workers empty the work list, so a copy is kept for View initial set.
+            ResultsToGetResultsFrom = SharedData.SeedKeywordsWithAnyPrepends.ToList();
 
             //Calculations based on prepped keywords
             if (SkipNumbers)
@@ -532,6 +534,14 @@ namespace Keyword_Feast
             {
                 System.IO.File.WriteAllText(saveFileDialog.FileName, resultsToWrite);
             }
+        }
+		
+		
+		
+		
+        private void ViewInitialSetButton_Click(object sender, RoutedEventArgs e)
+        {
+            new ViewInitalSet(this, ResultsToGetResultsFrom);
         }
 		
 		

@@ -27,7 +27,7 @@ namespace Keyword_Feast.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("intro.example")]
         public string WebsiteAddress {
             get {
                 return ((string)(this["WebsiteAddress"]));
