@@ -53,8 +53,8 @@ namespace Keyword_Feast
             }
 
             ListOfProxies.Clear();
-            // Accepted formats are "ip:port" and "ip:port:user:password". Any other field count
-            // throws out of this method, leaving the lines before it already added.
+            // Accepted formats are "ip:port" and "ip:port:user:password". A line with one or three
+            // fields, an empty line too, empties the pool and returns false.
             foreach (var proxy in proxyCollections)
             {
                 var splitFormats = proxy.Split(new string[] { ":" }, StringSplitOptions.None);
@@ -67,12 +67,17 @@ namespace Keyword_Feast
                     x.proxyIPAddress = splitFormats[0];
                     x.proxyPort = splitFormats[1];
                 }
-                else
+                else if (splitFormats.Length >= 4)
                 {
                     x.proxyIPAddress = splitFormats[0];
                     x.proxyPort = splitFormats[1];
                     x.userName = splitFormats[2];
                     x.userPassword = splitFormats[3];
+                }
+                else
+                {
+                    ListOfProxies.Clear();
+                    return false;
                 }
                 
                 AddProxyToList(x);

@@ -48,9 +48,10 @@ namespace Keyword_Feast.Tests
         }
 
         [Fact]
-        public void MalformedLineFails()
+        public void MalformedLineFailsAndLoadsNothing()
         {
-            Assert.Throws<IndexOutOfRangeException>(() => Load("127.0.0.1:1\n127.0.0.1"));
+            Assert.False(Load("127.0.0.1:1\n\n127.0.0.1:2"));
+            Assert.Empty(ProxyManager.ListOfProxies);
         }
 
         [Fact]
