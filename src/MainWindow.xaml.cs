@@ -264,7 +264,7 @@ namespace Keyword_Feast
                 Tasks.Add(task);
             }
 
-            //When all tasks are done reset the GUI
+            //When all tasks are done reset the GUI, unless a later Start has begun a new run
             Task.Run(new Action(delegate ()
             {
                 while (true)
@@ -279,7 +279,10 @@ namespace Keyword_Feast
                     }
                     if (!stillWorking)
                     {
-                        ResetFormGUIToCurrentlyStopped();
+                        if (ct == tokenSource2.Token)
+                        {
+                            ResetFormGUIToCurrentlyStopped();
+                        }
                         return;
                     }
                     Thread.Sleep(100);
