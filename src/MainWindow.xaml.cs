@@ -165,7 +165,6 @@ namespace Keyword_Feast
                 }
 
                 var prependPermutationsOfParentKeywords = new List<string>();
-                prependPermutationsOfParentKeywords.ToArray();
 
                 foreach (string word in SharedData.SeedKeywords)
                 {
@@ -181,7 +180,7 @@ namespace Keyword_Feast
                 // skips this block and leaves the plain seed list as the work list.
                 var seedListWithPrepends = SharedData.SeedKeywords.ToList();
                 seedListWithPrepends.AddRange(prependPermutationsOfParentKeywords);
-                SharedData.SeedKeywordsWithAnyPrepends = seedListWithPrepends.ToList();
+                SharedData.SeedKeywordsWithAnyPrepends = seedListWithPrepends;
             }
             // The workers empty the work list, so a copy is kept for View initial set.
             ResultsToGetResultsFrom = SharedData.SeedKeywordsWithAnyPrepends.ToList();
@@ -193,14 +192,14 @@ namespace Keyword_Feast
                 // characters, so the estimate is count × 26^depth. With 2 seeds and a prepend
                 // depth of 1 there are 2 + 2×26 = 54 entries, and at depth 2 that gives 54 × 676 =
                 // 36504 queries. The double product is cast to int.
-                SharedData.TotalQueriesToSend = (int)((double)SharedData.SeedKeywordsWithAnyPrepends.Count * (Math.Pow(26, KeywordDepth)));
+                SharedData.TotalQueriesToSend = (int)(SharedData.SeedKeywordsWithAnyPrepends.Count * (Math.Pow(26, KeywordDepth)));
             }
             else
             {
                 // Same estimate over 36 letters and digits. With 2 seeds and a prepend depth of 1
                 // there are 2 + 72 = 74 entries, and at depth 2 that gives 74 × 1296 = 95904
                 // queries.
-                SharedData.TotalQueriesToSend = (int)((double)SharedData.SeedKeywordsWithAnyPrepends.Count * (Math.Pow(36, KeywordDepth)));
+                SharedData.TotalQueriesToSend = (int)(SharedData.SeedKeywordsWithAnyPrepends.Count * (Math.Pow(36, KeywordDepth)));
             }
             
 
