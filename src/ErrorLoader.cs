@@ -20,7 +20,7 @@ namespace Keyword_Feast
                 {
                     // The constructor itself calls ShowDialog, so this blocks until the error
                     // window is closed.
-                    dynamic x = new ErrorMessageDisplayer(windowLoadedFrom, errors);
+                    new ErrorMessageDisplayer(windowLoadedFrom, errors);
                 }
                 catch (Exception)
                 {
