@@ -58,21 +58,21 @@ namespace Keyword_Feast
             foreach (var proxy in proxyCollections)
             {
                 var splitFormats = proxy.Split(new string[] { ":" }, StringSplitOptions.None);
-                Proxy x = new Proxy();
+                Proxy newProxy = new Proxy();
                 // Starting at now means a new proxy is usable only after one full pause has
                 // passed.
-                x.lastUsedForGoogle = DateTime.UtcNow;
+                newProxy.lastUsedForGoogle = DateTime.UtcNow;
                 if (splitFormats.Length == 2)
                 {
-                    x.proxyIPAddress = splitFormats[0];
-                    x.proxyPort = splitFormats[1];
+                    newProxy.proxyIPAddress = splitFormats[0];
+                    newProxy.proxyPort = splitFormats[1];
                 }
                 else if (splitFormats.Length >= 4)
                 {
-                    x.proxyIPAddress = splitFormats[0];
-                    x.proxyPort = splitFormats[1];
-                    x.userName = splitFormats[2];
-                    x.userPassword = splitFormats[3];
+                    newProxy.proxyIPAddress = splitFormats[0];
+                    newProxy.proxyPort = splitFormats[1];
+                    newProxy.userName = splitFormats[2];
+                    newProxy.userPassword = splitFormats[3];
                 }
                 else
                 {
@@ -80,7 +80,7 @@ namespace Keyword_Feast
                     return false;
                 }
                 
-                AddProxyToList(x);
+                AddProxyToList(newProxy);
             }
 
             if (ListOfProxies.Count == 0)
@@ -123,10 +123,10 @@ namespace Keyword_Feast
                     }
                     else
                     {
-                        Random x = new Random();
+                        Random random = new Random();
                         // The thread sleeps for up to 100 ms while holding the lock, so other
                         // threads wait too.
-                        Thread.Sleep(x.Next(0, 100));
+                        Thread.Sleep(random.Next(0, 100));
                     }
                 }
             }
